@@ -41,7 +41,7 @@ namespace AzureClientConfig
 
             services.AddScoped<ClientConfigurationBuilder>();
             
-            services.AddMvc(options => options.EnableEndpointRouting = false);
+            services.AddMvc(options => options.EnableEndpointRouting = false).AddNewtonsoftJson();
         }
 
         // This method gets called by the runtime. Use this method to configure the HTTP request pipeline.
