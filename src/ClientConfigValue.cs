@@ -48,10 +48,10 @@ namespace AzureClientConfig
 
             if (_children.Count == 0)
             {
-                // Every "{culture}" in a leaf value, in any letter case, becomes the
-                // JavaScript-escaped culture, e.g. "/i18n/{Culture}.json" with "de" gives
+                // The leaf value is JavaScript-escaped, and every "{culture}" in it, in any letter
+                // case, becomes the escaped culture, e.g. "/i18n/{Culture}.json" with "de" gives
                 // "/i18n/de.json".
-                s.Append($"'{Value.Replace("{culture}", HttpUtility.JavaScriptStringEncode(Culture), StringComparison.OrdinalIgnoreCase)}'");
+                s.Append($"'{HttpUtility.JavaScriptStringEncode(Value).Replace("{culture}", HttpUtility.JavaScriptStringEncode(Culture), StringComparison.OrdinalIgnoreCase)}'");
             }
             else
             {
@@ -83,13 +83,13 @@ namespace AzureClientConfig
         {
             var s = new StringBuilder();
 
-            s.Append($"\"{Key}\":");
+            s.Append($"\"{HttpUtility.JavaScriptStringEncode(Key)}\":");
 
             if (_children.Count == 0)
             {
-                // Only the culture is escaped; the key and the rest of the value are written as
-                // stored.
-                s.Append($"\"{Value.Replace("{culture}", HttpUtility.JavaScriptStringEncode(Culture), StringComparison.OrdinalIgnoreCase)}\"");
+                // The key, the value and the culture are escaped, so quotes and backslashes stay
+                // valid JSON.
+                s.Append($"\"{HttpUtility.JavaScriptStringEncode(Value).Replace("{culture}", HttpUtility.JavaScriptStringEncode(Culture), StringComparison.OrdinalIgnoreCase)}\"");
             }
             else
             {

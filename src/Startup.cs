@@ -47,8 +47,11 @@ namespace AzureClientConfig
         // This method gets called by the runtime. Use this method to configure the HTTP request pipeline.
         public void Configure(IApplicationBuilder app, IOptions<AzureClientConfigSettings> settings)
         {
-            // Detailed error pages are shown in every environment, not just development.
-            app.UseDeveloperExceptionPage();
+            // Detailed error pages are shown in development only.
+            if (Environment.IsDevelopment())
+            {
+                app.UseDeveloperExceptionPage();
+            }
 
             var config = settings.Value;
 

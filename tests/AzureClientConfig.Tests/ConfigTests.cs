@@ -20,16 +20,16 @@ namespace AzureClientConfig.Tests
         [Fact]
         public void ConfigAnswersTheSettingsForTheCultureAndPath()
         {
-            Environment.SetEnvironmentVariable("ClientConfig__web__title", "Store");
+            Environment.SetEnvironmentVariable("ClientConfig__web__title", @"Store ""C:\shop""");
             try
             {
                 using var service = new ServiceHost(Settings);
 
                 Assert.Equal(
-                    "{\"apiUrl\":\"https://api.example/en\",\"web\":{\"i18n\":\"/i18n/en.json\",\"title\":\"Store\"}}",
+                    "{\"apiUrl\":\"https://api.example/en\",\"web\":{\"i18n\":\"/i18n/en.json\",\"title\":\"Store \\\"C:\\\\shop\\\"\"}}",
                     service.Client.GetStringAsync("/config?culture=en").Result);
                 Assert.Equal(
-                    "{\"i18n\":\"/i18n/fr.json\",\"title\":\"Store\"}",
+                    "{\"i18n\":\"/i18n/fr.json\",\"title\":\"Store \\\"C:\\\\shop\\\"\"}",
                     service.Client.GetStringAsync("/config?path=web&culture=fr").Result);
             }
             finally
@@ -46,14 +46,14 @@ namespace AzureClientConfig.Tests
                 {
                     ["ClientConfig:apiUrl"] = "https://api.example/{culture}",
                     ["ClientConfig:web:i18n"] = "/i18n/{Culture}.json",
-                    ["ClientConfig:web:title"] = "Shop",
+                    ["ClientConfig:web:title"] = @"C:\shop",
                 })
                 .Build();
 
             var items = new ClientConfigurationBuilder(configuration).Build(null, "e'n").Select(s => s.ToJsString());
 
             Assert.Equal(
-                new[] { @"apiUrl:'https://api.example/e\u0027n'", @"web:{i18n:'/i18n/e\u0027n.json',title:'Shop'}" },
+                new[] { @"apiUrl:'https://api.example/e\u0027n'", @"web:{i18n:'/i18n/e\u0027n.json',title:'C:\\shop'}" },
                 items);
         }
     }

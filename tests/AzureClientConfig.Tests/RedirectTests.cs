@@ -52,5 +52,17 @@ namespace AzureClientConfig.Tests
             Assert.Equal("de", service.Client.GetStringAsync("/blog/de").Result);
             Assert.Equal(HttpStatusCode.NotFound, service.Client.GetAsync("/shop/en").Result.StatusCode);
         }
+
+        [Fact]
+        public void AnErrorOutsideDevelopmentShowsNoDetails()
+        {
+            // Without an IsDefault culture an unsupported one cannot be served.
+            using var service = new ServiceHost(Settings.Replace(@"""IsDefault"": true, ", ""),
+                ("site/shop/de/index.html", "de"));
+
+            var response = service.Client.GetAsync("/shop/fr").Result;
+            Assert.Equal(HttpStatusCode.InternalServerError, response.StatusCode);
+            Assert.Empty(response.Content.ReadAsStringAsync().Result);
+        }
     }
 }
