@@ -65,7 +65,7 @@ namespace AzureClientConfig
                     {
                         s.Append(",");
                     }
-                    s.Append($"{child.ToJsString()}");
+                    s.Append(child.ToJsString());
                     append = true;
                 }
 
@@ -102,7 +102,7 @@ namespace AzureClientConfig
                     {
                         s.Append(",");
                     }
-                    s.Append($"{child.ToJsonString()}");
+                    s.Append(child.ToJsonString());
                     append = true;
                 }
 

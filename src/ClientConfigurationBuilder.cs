@@ -55,8 +55,7 @@ namespace AzureClientConfig
             // Each item is already a "key":value pair, so joining them inside braces gives one
             // JSON object; parsing it back lets MVC serialize it again.
             var jsonString = "{" + string.Join(",", items) + "}";
-            var result = JsonConvert.DeserializeObject(jsonString);
-            return result;
+            return JsonConvert.DeserializeObject(jsonString);
         }
     }
 }

@@ -62,7 +62,7 @@ namespace AzureClientConfig
             }
 
             var rootPath = config.RootPath;
-            var path = Path.Combine(Directory.GetCurrentDirectory());
+            var path = Directory.GetCurrentDirectory();
 			
             // Static files are served from the working directory, or from RootPath below it when
             // that is set.

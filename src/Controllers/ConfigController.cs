@@ -28,7 +28,7 @@ namespace AzureClientConfig.Controllers
             try
             {
                 // An unknown culture name throws here and is ignored, so any string is passed on.
-                var c = new CultureInfo(culture);    
+                new CultureInfo(culture);    
             }
             catch (Exception)
             {

@@ -56,7 +56,7 @@ namespace AzureClientConfig.Controllers
                 appPath = appPath.Replace("{culture}", supportedCulture.Path);
             }
 
-            var path = Path.Combine(Directory.GetCurrentDirectory());
+            var path = Directory.GetCurrentDirectory();
             var pathList = new List<string> { path };
 
             if (!string.IsNullOrEmpty(_options.RootPath))
@@ -100,7 +100,7 @@ namespace AzureClientConfig.Controllers
 
             // The start page is sent as text/html, and the ResponseCache attribute keeps it from
             // being cached.
-            return new PhysicalFileResult(htmlPath, new System.Net.Http.Headers.MediaTypeHeaderValue("text/html").MediaType);
+            return new PhysicalFileResult(htmlPath, "text/html");
         }
     }
 }
