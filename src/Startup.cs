@@ -1,11 +1,9 @@
 using System.IO;
-using System.Linq;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Configuration;
 using Microsoft.AspNetCore.Http;
-using AzureClientConfig.Controllers;
 using Microsoft.Extensions.FileProviders;
 using Microsoft.Extensions.Options;
 

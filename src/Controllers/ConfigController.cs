@@ -1,10 +1,6 @@
 using System;
 using System.Globalization;
 using Microsoft.AspNetCore.Mvc;
-using AzureClientConfig;
-using Microsoft.AspNetCore.Http;
-using Microsoft.Extensions.Options;
-using Microsoft.Extensions.Primitives;
 
 namespace AzureClientConfig.Controllers
 {

@@ -1,10 +1,7 @@
 using Microsoft.AspNetCore.Mvc;
-using AzureClientConfig;
 using System.IO;
-using System;
 using System.Collections.Generic;
 using System.Linq;
-using Microsoft.AspNetCore.Http;
 using Microsoft.Extensions.Options;
 
 namespace AzureClientConfig.Controllers
